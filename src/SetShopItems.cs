@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SetShopItems : MonoBehaviour {
+	public void SetCardBack()
+	{
+		GameObject parent = transform.parent.gameObject;
+		string cardBackName = parent.transform.parent.gameObject.name;
+		PlayerPrefs.SetString("cardback", cardBackName);
+	}
+}
