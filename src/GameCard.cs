@@ -284,7 +284,7 @@ public class GameCard : NetworkBehaviour, IBeginDragHandler, IEndDragHandler, IP
         NetworkIdentity player = localPlayer.GetComponent<NetworkIdentity>();
         NetworkInstanceId id = GetComponent<NetworkIdentity>().netId;
 
-        localPlayer.GetComponent<Player>().CallCmdFlipCard(id, player);
+        localPlayer.GetComponent<Player>().CmdFlipCard(id, player);
         // A card in the hand plays the flip sound only on this client. Other cards go through
         // Player.
         if (sortingLayerName.Equals("Hand")) {

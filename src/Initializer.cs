@@ -35,6 +35,7 @@ public class Initializer : MonoBehaviour {
         {
             AdManager.singleton.removeAds = true;
         }
+        loadAds();
 
         SceneManager.LoadScene("Scenes/Home_UI");
     }

@@ -16,7 +16,7 @@ public class JoinGameController : MonoBehaviour {
     Color pickedColour;
     // Use this for initialization
     void Start () {
-
+        nameField.GetComponent<InputField>().text = PlayerPrefs.GetString("playerName");
     }
 
     NetworkManager net;

@@ -39,8 +39,9 @@ public class KingsCup : MonoBehaviour, IDeckObserver
     public void Deal()
     {
         deck = GameObject.FindGameObjectWithTag("Deck");
+        Player.ClaimAuthority(deck);
         deck.transform.position = new Vector3(0, 3.5f);
-        if (deck.GetComponent<GameDeck>().state == GameDeck.DeckState.Empty) return;
+        if (deck.GetComponent<GameDeck>().state == GameDeck.States.EMPTY) return;
         
         continueDealing = true;
         StartCoroutine(DealCards(numberOfCardsInDeck));

@@ -22,7 +22,7 @@ public class NewGameController : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-
+        nameField.GetComponent<InputField>().text = PlayerPrefs.GetString("playerName");
     }
 
     public void NextScene(string scenePath) {

@@ -148,7 +148,7 @@ public class Player : NetworkBehaviour
 	public void CmdDrawCardFromDeck (NetworkInstanceId deckId, NetworkIdentity player)
 	{
 		GameObject deckObject = NetworkServer.FindLocalObject(deckId);
-        deckObject.GetComponent<GameDeck>().CallCmdDraw();
+        deckObject.GetComponent<GameDeck>().CmdDraw();
 
 
 	}
@@ -172,7 +172,7 @@ public class Player : NetworkBehaviour
     public void CmdDrawPrivateCardFromDeck(NetworkInstanceId deckId, NetworkIdentity player)
     {
         GameObject deckObject = NetworkServer.FindLocalObject(deckId);
-        deckObject.GetComponent<GameDeck>().CallCmdPrivateDraw(GetComponent<NetworkIdentity>());
+        deckObject.GetComponent<GameDeck>().CmdPrivateDraw(GetComponent<NetworkIdentity>());
 
 
     }
@@ -196,7 +196,7 @@ public class Player : NetworkBehaviour
     public void CmdDrawPrivateCardFromDeckAtPosition(NetworkInstanceId deckId, NetworkIdentity player, Vector3 pos)
     {
         GameObject deckObject = NetworkServer.FindLocalObject(deckId);
-        deckObject.GetComponent<GameDeck>().CallCmdPrivateDrawAtPosition(GetComponent<NetworkIdentity>(), pos);
+        deckObject.GetComponent<GameDeck>().CmdPrivateDrawAtPosition(GetComponent<NetworkIdentity>(), pos);
 
     }
 
@@ -225,7 +225,7 @@ public class Player : NetworkBehaviour
 	{
 		GameObject glowObj = NetworkServer.FindLocalObject (id);
 		if (glowObj != null) {
-			glowObj.GetComponent<GlowBehaviour> ().Networkcolor = color;
+			glowObj.GetComponent<GlowBehaviour> ().color = color;
 		}
 	}
 		
@@ -234,7 +234,7 @@ public class Player : NetworkBehaviour
 	{
 		GameObject glowObj = NetworkServer.FindLocalObject (id);
 		if (glowObj != null) {
-			glowObj.GetComponent<GlowBehaviour>().Networkvisible = value;
+			glowObj.GetComponent<GlowBehaviour>().visible = value;
 			Debug.Log ("Updated glow, set to:" + value);
 		} else {
 			Debug.Log ("Unable to find Object for glow");
@@ -250,7 +250,7 @@ public class Player : NetworkBehaviour
 		GameObject gameObject = NetworkServer.FindLocalObject (id);
 		if (gameObject != null) {
 			Debug.Log ("Player updated sort order to " + order);
-			gameObject.GetComponent<GameCard> ().Network_sortingOrder = order;
+			gameObject.GetComponent<GameCard> ()._sortingOrder = order;
 
 		}
 	}
@@ -265,7 +265,7 @@ public class Player : NetworkBehaviour
 		GameObject gameObject = NetworkServer.FindLocalObject (id);
 		if (gameObject != null) {
 			Debug.Log ("Updated Layer in Player to " + layerName);
-			gameObject.GetComponent<GameCard> ().Network_layer = layerName;
+			gameObject.GetComponent<GameCard> ()._layer = layerName;
 
 			NetworkIdentity gameId = gameObject.GetComponent<NetworkIdentity> ();
 			CardVisibility card = gameObject.GetComponent<CardVisibility> ();
@@ -276,7 +276,7 @@ public class Player : NetworkBehaviour
 	}
 
 	public static void FlipCard(GameObject card) {
-		if (!card.tag.Equals("GameCard")) {
+		if (!card.tag.Equals("Card")) {
 			return;
 		}
 
@@ -297,7 +297,7 @@ public class Player : NetworkBehaviour
 
 	//Note: This function does not disable ownership. Should be used when moving cards from one pile of cards to another.
 	public static void ReturnCardToDeck(GameObject deck, GameObject card) {
-		if (!card.tag.Equals("GameCard")) {
+		if (!card.tag.Equals("Card")) {
 			return;
 		}
 		NetworkInstanceId cardId = card.GetComponent<NetworkIdentity> ().netId;
@@ -426,7 +426,7 @@ public class Player : NetworkBehaviour
 
 	[Command]
 	public void CmdIncrementSortingOrder () {
-		FieldSort.field.NetworkcurrFieldSortingOrder = FieldSort.field.currFieldSortingOrder + 2;
+		FieldSort.field.currFieldSortingOrder = FieldSort.field.currFieldSortingOrder + 2;
 	}
 
 	static public void IncrementFieldPosition ()

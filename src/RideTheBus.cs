@@ -56,8 +56,9 @@ public class RideTheBus : MonoBehaviour, IDeckObserver
     public void Deal()
     {
         deck = GameObject.FindGameObjectWithTag("Deck");
+        Player.ClaimAuthority(deck);
         deck.transform.position = new Vector3(-1.947f, 3.55f, 0);
-        if (deck.GetComponent<GameDeck>().state == GameDeck.State.EMPTY)
+        if (deck.GetComponent<GameDeck>().state == GameDeck.States.EMPTY)
         {
             return;
         }

@@ -31,7 +31,7 @@ public class SetupSpriteMapping : MonoBehaviour {
                 Card c = new Card(i + 1, suits[j]);
                 GameObject currentCard = GameCardFactory.GetInstance().GetCard(c);
                 currentCard.transform.position = new Vector3(x, y, 0);
-                currentCard.GetComponent<GameCard>().Networkshown = true;
+                currentCard.GetComponent<GameCard>().shown = true;
                 x++;
                 cards.Add(currentCard);
             }
@@ -44,21 +44,21 @@ public class SetupSpriteMapping : MonoBehaviour {
         Card joker = new Card(0, "J");
         GameObject jCard = GameCardFactory.GetInstance().GetCard(joker);
         jCard.transform.position = new Vector3(x, y, 0);
-        jCard.GetComponent<GameCard>().Networkshown = true;
+        jCard.GetComponent<GameCard>().shown = true;
         x++;
         cards.Add(jCard);
 
         Card joker2 = new Card(0, "J");
         GameObject j2Card = GameCardFactory.GetInstance().GetCard(joker2);
         j2Card.transform.position = new Vector3(x, y, 1);
-        j2Card.GetComponent<GameCard>().Networkshown = true;
+        j2Card.GetComponent<GameCard>().shown = true;
         x++;
         cards.Add(j2Card);
 
         Card f1 = new Card(0, "F");
         GameObject f1Card = GameCardFactory.GetInstance().GetCard(f1);
         f1Card.transform.position = new Vector3(x, y, 0);
-        f1Card.GetComponent<GameCard>().Networkshown = true;
+        f1Card.GetComponent<GameCard>().shown = true;
         x++;
         cards.Add(f1Card);
     }
