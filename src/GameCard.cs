@@ -58,7 +58,7 @@ public class GameCard : NetworkBehaviour, IBeginDragHandler, IEndDragHandler, IP
             SpriteRenderer renderer = GetComponent<SpriteRenderer>();
             GlowBehaviour glow = GetComponent<GlowBehaviour>();
             if(glow) {
-                glow.UpdateLayer(value, _layer);
+                glow.UpdateLayer(value, _sortingOrder);
             }
             renderer.sortingLayerName = value;
             if (value.Equals("Hand")) {

@@ -53,7 +53,7 @@ public class GameNetworkManager : NetworkManager, IConnectObservable
                         Vector3 currentPos = card.transform.position;
                         card.transform.position = new Vector3(currentPos.x, currentPos.y + offset, currentPos.z);
                         gameCard.sortingLayerName = "Field";
-                        GlowBehaviour y = GetComponent<GlowBehaviour>();
+                        GlowBehaviour y = card.GetComponent<GlowBehaviour>();
                         if(y != null){
                             y.visible = false;
                         }

@@ -48,7 +48,7 @@ public class SetupSpriteMapping : MonoBehaviour {
         x++;
         cards.Add(jCard);
 
-        Card joker2 = new Card(0, "J");
+        Card joker2 = new Card(1, "J");
         GameObject j2Card = GameCardFactory.GetInstance().GetCard(joker2);
         j2Card.transform.position = new Vector3(x, y, 1);
         j2Card.GetComponent<GameCard>().shown = true;

@@ -200,7 +200,6 @@ public class Commands
     static string Describe(GameObject go)
     {
         Vector3 p = go.transform.position;
-        if (Mathf.Abs(p.x) > UnityEngine.Screen.width || Mathf.Abs(p.y) > UnityEngine.Screen.height) return null;
         string at = " at (" + F(p.x) + ", " + F(p.y) + ")";
         GameCard card = go.GetComponent<GameCard>();
         if (card != null)
@@ -247,7 +246,7 @@ public class Commands
         NetworkManager.singleton.OnServerAddPlayer(conn, 0);
         Player player = PlayerOf(conn);
         player.CmdSetName(name);
-        player.CmdSetColor(Scenes.Colours[devices.Count % Scenes.Colours.Length]);
+        player.CmdSetColor(Scenes.Colours[(devices.Count + 1) % Scenes.Colours.Length]);
     }
 
     Player Device(string name)

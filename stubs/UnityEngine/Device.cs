@@ -97,7 +97,7 @@ namespace UnityEngine
 
         internal static void Log(string message, string stackTrace, LogType type)
         {
-            Console.Error.WriteLine(type + ": " + message);
+            Console.Error.WriteLine(type + ": " + message + (type == LogType.Exception ? "\n" + stackTrace : string.Empty));
             LogCallback callback = logMessageReceived;
             if (callback != null) callback(message, stackTrace, type);
         }

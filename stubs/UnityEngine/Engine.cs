@@ -228,20 +228,32 @@ namespace UnityEngine
         static void DestroyComponent(Component c, bool detach)
         {
             if (c.destroyed) return;
-            bool live = c.awoken && c.gameObject.activeInHierarchy;
-            if (live && (!(c is Behaviour) || ((Behaviour)c).enabled)) Send(c, "OnDisable");
-            if (c.awoken) Send(c, "OnDestroy");
-            if (c is MonoBehaviour) Coroutines.Stop((MonoBehaviour)c, co => true);
-            NetworkRuntime.Destroyed(c);
-            c.destroyed = true;
+            Notify(c);
+            Forget(c);
             if (detach) c.gameObject.components.Remove(c);
         }
 
+        static void Notify(Component c)
+        {
+            bool live = c.awoken && c.gameObject.activeInHierarchy;
+            if (live && (!(c is Behaviour) || ((Behaviour)c).enabled)) Send(c, "OnDisable");
+            if (c.awoken) Send(c, "OnDestroy");
+        }
+
+        static void Forget(Component c)
+        {
+            if (c is MonoBehaviour) Coroutines.Stop((MonoBehaviour)c, co => true);
+            NetworkRuntime.Destroyed(c);
+            c.destroyed = true;
+        }
+
+        // Siblings stay reachable from OnDestroy; all of them go afterwards.
         static void DestroyNow(GameObject go)
         {
             if (go.destroyed) return;
             foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-            foreach (Component c in go.components.ToArray()) DestroyComponent(c, false);
+            foreach (Component c in go.components.ToArray()) Notify(c);
+            foreach (Component c in go.components.ToArray()) Forget(c);
             if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
             go.destroyed = true;
             objects.Remove(go);
