@@ -28,9 +28,7 @@ public class PlayerList : IPlayerListObservable {
             return;
         }
         players.Add(player);
-        foreach (IPlayerListObserver observer in observers.ToArray()) {
-            observer.OnPlayerJoin(player);
-        }
+        Notify(observer => observer.OnPlayerJoin(player));
     }
 
     public void RemoveById(NetworkInstanceId id) {
@@ -40,32 +38,28 @@ public class PlayerList : IPlayerListObservable {
         }
         Player player = players[index];
         players.RemoveAt(index);
-        foreach (IPlayerListObserver observer in observers.ToArray()) {
-            observer.OnPlayerLeave(player);
-        }
+        Notify(observer => observer.OnPlayerLeave(player));
     }
 
     public void PlayerNameChange(Player player) {
-        foreach (IPlayerListObserver observer in observers.ToArray()) {
-            observer.OnPlayerNameChange(player);
-        }
+        Notify(observer => observer.OnPlayerNameChange(player));
     }
 
     public void PlayerColorChange(Player player) {
-        foreach (IPlayerListObserver observer in observers.ToArray()) {
-            observer.OnPlayerColorChange(player);
-        }
+        Notify(observer => observer.OnPlayerColorChange(player));
     }
 
     public void PlayerHandCountChange(Player player) {
-        foreach (IPlayerListObserver observer in observers.ToArray()) {
-            observer.OnPlayerHandCountChange(player);
-        }
+        Notify(observer => observer.OnPlayerHandCountChange(player));
     }
 
     public void PlayerScoreChange(Player player) {
+        Notify(observer => observer.OnPlayerScoreChange(player));
+    }
+
+    private void Notify(System.Action<IPlayerListObserver> call) {
         foreach (IPlayerListObserver observer in observers.ToArray()) {
-            observer.OnPlayerScoreChange(player);
+            call(observer);
         }
     }
 

@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
         ResetStatics();
         Engine.Reset();
         UnityEngine.Random.InitState(1);
+        UnityEngine.Purchasing.UnityPurchasing.answerPaid = false;
         Application.logMessageReceived += OnLog;
         commands = new Commands(output);
     }

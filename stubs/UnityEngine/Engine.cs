@@ -97,16 +97,17 @@ namespace UnityEngine
             while (Time.time < end - FrameTime / 2) Frame();
         }
 
-        /// <summary>The app goes to the background (true) or comes back (false).</summary>
+        /// <summary>The app goes to the background (true: focus lost, then paused) or comes back
+        /// (false: unpaused, then focused).</summary>
         public static void SetPaused(bool paused)
         {
-            foreach (Component c in Components())
+            string[] order = paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" };
+            foreach (string message in order)
             {
-                if (c.awoken) Send(c, "OnApplicationPause", paused);
-            }
-            foreach (Component c in Components())
-            {
-                if (c.awoken) Send(c, "OnApplicationFocus", !paused);
+                foreach (Component c in Components())
+                {
+                    if (c.awoken) Send(c, message, message == "OnApplicationPause" ? paused : !paused);
+                }
             }
         }
 
