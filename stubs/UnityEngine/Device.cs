@@ -16,7 +16,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
     }
 
@@ -26,14 +25,13 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static Touch[] touches { get { return (Touch[])current.Clone(); } }
         public static int touchCount { get { return current.Length; } }
-        public static Touch GetTouch(int index) { return current[index]; }
 
         /// <summary>Set by the host: the pointer and the fingers on the screen (screen units are world units).</summary>
         public static void Set(Vector3 mouse, params Vector2[] fingers)
         {
             mousePosition = mouse;
             current = new Touch[fingers.Length];
-            for (int i = 0; i < fingers.Length; i++) current[i] = new Touch { fingerId = i, position = fingers[i] };
+            for (int i = 0; i < fingers.Length; i++) current[i] = new Touch { position = fingers[i] };
         }
     }
 

@@ -69,10 +69,6 @@ namespace UnityEngine
                 if (c.started && Enabled(c)) Send(c, "Update");
             }
             Coroutines.Tick();
-            foreach (Component c in Components())
-            {
-                if (c.started && Enabled(c)) Send(c, "LateUpdate");
-            }
             ProcessDestroys();
             NetworkRuntime.AfterFrame();
         }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
@@ -37,7 +36,6 @@ namespace UnityEngine
         public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
         public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
@@ -106,8 +104,6 @@ namespace UnityEngine
             if (d > 359.9995) d = 0;
             return (float)d;
         }
-
-        public override string ToString() { return "(" + Mathf.F(x, "F5") + ", " + Mathf.F(y, "F5") + ", " + Mathf.F(z, "F5") + ", " + Mathf.F(w, "F5") + ")"; }
     }
 
     public struct Color
@@ -116,7 +112,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1) { }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
         public static bool operator ==(Color l, Color r)
         {
             float dr = l.r - r.r, dg = l.g - r.g, db = l.b - r.b, da = l.a - r.a;
@@ -135,11 +130,7 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
         public float yMax { get { return y + height; } }
-        public bool Contains(Vector2 p) { return p.x >= x && p.x < xMax && p.y >= y && p.y < yMax; }
     }
 
     public static class Mathf
@@ -152,9 +143,6 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
-        public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-        public static float Min(float a, float b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
         public static float MoveTowards(float current, float target, float maxDelta)
         {
             return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal virtual string GetName() { return m_Name; }
         internal virtual void SetName(string value) { m_Name = value; }
 
-        public int GetInstanceID() { return instanceId; }
         internal void NewInstanceId() { instanceId = ++lastId; }
 
         static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
@@ -116,8 +115,6 @@ namespace UnityEngine
             active = value;
             Engine.ActiveChanged(this, was);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -219,7 +216,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
     }
 
     public class Behaviour : Component
@@ -253,11 +249,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
-        public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -20,7 +20,6 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
         public Vector3 lossyScale
@@ -91,23 +90,12 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
-        public Transform Find(string n)
-        {
-            foreach (Transform c in children)
-            {
-                if (c.name == n) return c;
-            }
-            return null;
-        }
-
         public void SetAsFirstSibling()
         {
             if (m_Parent == null) return;
             m_Parent.children.Remove(this);
             m_Parent.children.Insert(0, this);
         }
-
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.children.IndexOf(this); }
 
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
     }

@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase { }
 
@@ -15,23 +14,12 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
 
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
-        }
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -94,10 +82,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable = true;
-    }
+    public class Selectable : Behaviour { }
 
     public class Button : Selectable, IPointerClickHandler
     {
@@ -107,7 +92,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable) onClick.Invoke();
+            onClick.Invoke();
         }
     }
 

@@ -21,7 +21,6 @@ namespace UnityEngine.Networking
     {
         readonly uint m_Value;
         public NetworkInstanceId(uint value) { m_Value = value; }
-        public uint Value { get { return m_Value; } }
         public static NetworkInstanceId Invalid = new NetworkInstanceId(uint.MaxValue);
         public bool IsEmpty() { return m_Value == 0; }
         public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) { return a.m_Value == b.m_Value; }
@@ -37,14 +36,12 @@ namespace UnityEngine.Networking
         static int lastId;
         public int connectionId = ++lastId;
         public string address = "localhost";
-        public bool isReady = true;
         public readonly List<PlayerController> playerControllers = new List<PlayerController>();
         public override string ToString() { return "connectionId: " + connectionId + " address: " + address; }
     }
 
     public class PlayerController
     {
-        public short playerControllerId;
         public GameObject gameObject;
     }
 
@@ -58,7 +55,6 @@ namespace UnityEngine.Networking
         [NonSerialized] bool localVisible = true;
 
         public NetworkInstanceId netId { get { return id; } }
-        public bool isServer { get { return NetworkServer.active && !id.IsEmpty(); } }
         public bool isLocalPlayer { get { return player != null && player == NetworkRuntime.localConnection; } }
         public bool hasAuthority
         {
@@ -76,7 +72,6 @@ namespace UnityEngine.Networking
                 return false;
             }
             owner = conn;
-            NetworkRuntime.Each(this, nb => { if (conn == NetworkRuntime.localConnection) nb.OnStartAuthority(); });
             return true;
         }
 
@@ -88,7 +83,6 @@ namespace UnityEngine.Networking
                 return false;
             }
             owner = null;
-            NetworkRuntime.Each(this, nb => { if (conn == NetworkRuntime.localConnection) nb.OnStopAuthority(); });
             return true;
         }
 
@@ -115,17 +109,10 @@ namespace UnityEngine.Networking
     {
         NetworkIdentity identity { get { return GetComponent<NetworkIdentity>(); } }
         public NetworkInstanceId netId { get { return identity == null ? new NetworkInstanceId() : identity.netId; } }
-        public bool isServer { get { return identity != null && identity.isServer; } }
-        public bool isClient { get { return NetworkRuntime.localConnection != null; } }
-        public bool isLocalPlayer { get { return identity != null && identity.isLocalPlayer; } }
-        public bool hasAuthority { get { return identity != null && identity.hasAuthority; } }
         public NetworkConnection connectionToClient { get { return identity == null ? null : identity.connectionToClient; } }
 
         public virtual void OnStartServer() { }
-        public virtual void OnStartClient() { }
         public virtual void OnStartLocalPlayer() { }
-        public virtual void OnStartAuthority() { }
-        public virtual void OnStopAuthority() { }
         public virtual bool OnRebuildObservers(HashSet<NetworkConnection> observers, bool initialize) { return false; }
         public virtual bool OnCheckObserver(NetworkConnection conn) { return true; }
         public virtual void OnSetLocalVisibility(bool vis) { }
@@ -192,7 +179,6 @@ namespace UnityEngine.Networking
             spawned[identity.id] = identity;
             foreach (NetworkBehaviour nb in obj.GetComponents<NetworkBehaviour>()) seen[nb] = Values(nb);
             Each(identity, nb => nb.OnStartServer());
-            Each(identity, nb => nb.OnStartClient());
             identity.RebuildObservers(true);
             if (identity.isLocalPlayer) Each(identity, nb => nb.OnStartLocalPlayer());
         }
@@ -210,7 +196,7 @@ namespace UnityEngine.Networking
                 }
             }
             player.GetComponent<NetworkIdentity>().player = conn;
-            conn.playerControllers.Add(new PlayerController { playerControllerId = playerControllerId, gameObject = player });
+            conn.playerControllers.Add(new PlayerController { gameObject = player });
             Spawn(player);
         }
 

@@ -14,7 +14,6 @@ namespace UnityEngine.Networking
         public string onlineScene = string.Empty;
         public string offlineScene = string.Empty;
         public GameObject playerPrefab;
-        public NetworkClient client;
 
         void Awake()
         {
@@ -29,7 +28,6 @@ namespace UnityEngine.Networking
 
         public NetworkClient StartHost()
         {
-            OnStartHost();
             return Begin(true);
         }
 
@@ -41,7 +39,7 @@ namespace UnityEngine.Networking
             {
                 NetworkRuntime.localConnection = new NetworkConnection { address = networkAddress };
                 NetworkRuntime.failing = this;
-                return client = new NetworkClient();
+                return new NetworkClient();
             }
             return Begin(false);
         }
@@ -54,14 +52,12 @@ namespace UnityEngine.Networking
             NetworkRuntime.connections.Add(NetworkRuntime.localConnection);
             NetworkRuntime.joining = this;
             if (host) NetworkRuntime.Call(OnStartServer);
-            NetworkRuntime.Call(() => OnStartClient(client));
             SceneManager.LoadScene(onlineScene);
-            return client = new NetworkClient();
+            return new NetworkClient();
         }
 
         public void StopHost()
         {
-            NetworkRuntime.Call(OnStopHost);
             StopClient();
         }
 
@@ -69,14 +65,10 @@ namespace UnityEngine.Networking
         {
             NetworkRuntime.Call(OnStopClient);
             NetworkRuntime.Stop();
-            client = null;
             if (!string.IsNullOrEmpty(offlineScene)) SceneManager.LoadScene(offlineScene);
         }
 
-        public virtual void OnStartHost() { }
         public virtual void OnStartServer() { }
-        public virtual void OnStartClient(NetworkClient client) { }
-        public virtual void OnStopHost() { }
         public virtual void OnStopClient() { }
         public virtual void OnClientConnect(NetworkConnection conn) { }
         public virtual void OnClientDisconnect(NetworkConnection conn) { StopClient(); }
@@ -232,7 +224,6 @@ namespace UnityEngine.Networking
         int position;
 
         public NetworkReader(NetworkWriter writer) { buffer = writer.ToArray(); }
-        public NetworkReader(byte[] bytes) { buffer = bytes; }
 
         public uint ReadPackedUInt32()
         {
