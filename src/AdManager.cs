@@ -32,18 +32,14 @@ public class AdManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
-    // Loads a banner at the bottom of the screen, unless one is loaded already.
+    // Loads a banner at the bottom of the screen, unless there is one already.
     public void QueueBannerAd()
     {
-        if (removeAds || bannerLoaded)
+        if (removeAds || banner != null)
         {
             return;
         }
 
-        if (banner != null)
-        {
-            banner.Destroy();
-        }
         banner = new BannerView(bannerAdUnitId, AdSize.Banner, AdPosition.Bottom);
         banner.OnAdLoaded += (sender, args) => bannerLoaded = true;
         banner.LoadAd(new AdRequest.Builder().Build());

@@ -85,6 +85,9 @@ public class PartsTests : GameTest
         Player.SetVisibility(card, true);
         Engine.RunUntilIdle();
         Assert.Contains(" glow RGBA(0.000, 0.000, 1.000, 1.000)\n", Screen());
+        Run("drag " + Commands.Code(card.GetComponent<GameCard>()) + " 0 -4");
+        SpriteRenderer face = card.GetComponent<GameCard>().renderer, glow = card.GetComponent<GlowBehaviour>().glow;
+        Assert.Equal("Hand " + (face.sortingOrder - 1), glow.sortingLayerName + " " + glow.sortingOrder);
         Player.SetVisibility(card, false);
         Engine.RunUntilIdle();
         Assert.DoesNotContain(" glow ", Screen());

@@ -34,11 +34,12 @@ public class PlayersTests : GameTest
         string card = HostAndDraw(1)[0];
         NetworkIdentity id = Id(card);
         Run("player Ann", "player Ann hand " + card);
+        Player.SetVisibility(id.gameObject, true);
         Assert.DoesNotContain(card + ":", Screen());
         Assert.Equal(Id("Ann").connectionToClient, id.clientAuthorityOwner);
 
         Run("player Ann leave");
-        Assert.Contains(card + ": card down at (0.00, -0.40) rot 0.0 layer Field", Screen());
+        Assert.Contains(card + ": card down at (0.00, -0.40) rot 0.0 layer Field order 0\n", Screen());
         Assert.Null(id.clientAuthorityOwner);
         Assert.Null(HandRegistry.GetInstance().GetOwner(id.netId));
         Assert.Empty(exceptions);
