@@ -80,13 +80,16 @@ public abstract class GameTest : IDisposable
         foreach (string line in lines) commands.Run(line);
     }
 
-    /// <summary>What `show` prints now.</summary>
-    protected string Screen()
+    /// <summary>What these commands print.</summary>
+    protected string Said(params string[] lines)
     {
         int from = output.GetStringBuilder().Length;
-        commands.Run("show");
+        Run(lines);
         return output.ToString().Substring(from);
     }
+
+    /// <summary>What `show` prints now.</summary>
+    protected string Screen() { return Said("show"); }
 
     protected static T Get<T>(string name) where T : Component
     {

@@ -6,14 +6,6 @@ using Xunit;
 
 public class ScreenTests : GameTest
 {
-    /// <summary>What these commands print.</summary>
-    string Said(params string[] lines)
-    {
-        int from = output.GetStringBuilder().Length;
-        Run(lines);
-        return output.ToString().Substring(from);
-    }
-
     static Vector3 At(string name) { return Commands.Find(name).transform.position; }
 
     static string SceneName() { return SceneManager.GetActiveScene().name; }

@@ -17,13 +17,6 @@ public class TableTests : GameTest
         return Commands.Screen().Select(go => go.GetComponent<GameCard>()).Where(c => c != null).ToList();
     }
 
-    string Said(params string[] lines)
-    {
-        int from = output.GetStringBuilder().Length;
-        Run(lines);
-        return output.ToString().Substring(from);
-    }
-
     /// <summary>Double taps the deck; the card drawn, or null.</summary>
     GameCard Draw()
     {
