@@ -222,8 +222,8 @@ public class GameCard : NetworkBehaviour, IBeginDragHandler, IEndDragHandler, IP
             if (!ownership.Owned()) {
                 return;
             }
-            sortingLayerName = "Holding";
             oldSortingLayer = renderer.sortingLayerName;
+            sortingLayerName = "Holding";
             hasUpdatedBeginDrag = true;
         }
     }

@@ -231,8 +231,10 @@ public class GameController : MonoBehaviour {
 	}
 
     private void OnApplicationPause(bool pauseStatus) {
-        // The flag is never cleared, so every focus event after any pause leads to leave.
-        paused = true;
+        // Only a real pause is recorded; the startup call and the resume call pass false.
+        if (pauseStatus) {
+            paused = true;
+        }
     }
 
     private void OnDestroy() {
@@ -244,6 +246,7 @@ public class GameController : MonoBehaviour {
         // Returning from a pause leaves the game, because the connection cannot be assumed to have
         // survived.
         if (paused) {
+            paused = false;
             leave();
         }
     }

@@ -31,7 +31,7 @@ public class KingsCup : MonoBehaviour, IDeckObserver
 
     IEnumerator WaitForDeckSpawn()
     {
-        yield return new WaitUntil(() => true);
+        yield return new WaitUntil(() => GameObject.FindGameObjectWithTag("Deck") != null);
         Deal();
     }
 

@@ -47,11 +47,11 @@ public class NewGameController : MonoBehaviour {
             settings.serverName = settings.username + "'s Game";
             Debug.Log("Started Host");
 
-            discovery.GetComponent<NetworkDiscovery>().Initialize();
-            // Discovery hands found servers to the NetworkManager, and the server name is the
-            // broadcast payload.
-            discovery.useNetworkManager = true;
+            // Initialize takes up the broadcast payload, so the server name is set before it.
             discovery.broadcastData = settings.serverName;
+            discovery.GetComponent<NetworkDiscovery>().Initialize();
+            // Discovery hands found servers to the NetworkManager.
+            discovery.useNetworkManager = true;
             discovery.StartAsServer();
             
             FadeScene.instance.FadeOutNetwork((x) => string.Empty);
@@ -89,10 +89,11 @@ public class NewGameController : MonoBehaviour {
 
     private IEnumerator WaitForFadeOut() {
         yield return new WaitUntil(() => !FadeScene.instance.fadeOut);
-        // StartHost returns null when hosting fails; the screen then fades back in so the player
-        // can try again.
+        // StartHost returns null when hosting fails; the game is then no longer advertised and the
+        // screen fades back in so the player can try again.
         NetworkClient client = netManager.GetComponent<NetworkManager>().StartHost();
         if (client == null) {
+            discovery.StopBroadcast();
             yield return FadeScene.instance.FadeIn();
             yield return null;
         }

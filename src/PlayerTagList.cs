@@ -74,12 +74,12 @@ public class PlayerTagList : MonoBehaviour, IPlayerListObserver {
             PlayerTagUI playerTag = instance.GetComponent<PlayerTagUI>();
             //the score controls of the tag act on the player the tag belongs to
             playerTag.ScoreUpdateScript.thisPlayer = players[i];
-            // This looks up the LocalPlayer tag on every pass and throws if no such object exists
-            // yet.
-            Debug.Log(players[i].username + "localPlayer found: " + GameObject.FindGameObjectWithTag("LocalPlayer").GetComponent<Player>().username);
+            // Before the local player exists no tag shows the arrows; its own join refreshes them.
+            GameObject localPlayer = GameObject.FindGameObjectWithTag("LocalPlayer");
+            Debug.Log(players[i].username + "localPlayer found: " + (localPlayer ? localPlayer.GetComponent<Player>().username : "none"));
             //if the name of a player in the current instance player list matches the local player,
             //then show the little arrow beside their player tag to indicate they are the local player
-            if(players[i].username == GameObject.FindGameObjectWithTag("LocalPlayer").GetComponent<Player>().username) {
+            if(localPlayer && players[i].username == localPlayer.GetComponent<Player>().username) {
                 // Players are matched by username, so two players with the same name would both
                 // show the local-player arrows.
                 playerTag.ScoreUpdateScript.Arrows.SetActive(true);

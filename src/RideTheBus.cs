@@ -27,7 +27,7 @@ public class RideTheBus : MonoBehaviour, IDeckObserver
 
     IEnumerator WaitForDeckSpawn()
     {
-        yield return new WaitUntil(() => true);
+        yield return new WaitUntil(() => GameObject.FindGameObjectWithTag("Deck") != null);
         Deal();
     }
 

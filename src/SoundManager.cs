@@ -97,8 +97,11 @@ public class SoundManager : MonoBehaviour
     //This is to alleviate the repetitiveness of the sounds.
     public void RandomizeSfx(params AudioClip[] clips)
     {
-        int randomIndex = Random.Range(0, clips.Length);
-        efxSource.clip = clips[randomIndex];
-        efxSource.Play();
+        if (sound)
+        {
+            int randomIndex = Random.Range(0, clips.Length);
+            efxSource.clip = clips[randomIndex];
+            efxSource.Play();
+        }
 }
 }

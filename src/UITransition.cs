@@ -25,14 +25,13 @@ public class UITransition : MonoBehaviour {
         // use those instances.
         noNameEntered = Instantiate(noNameEntered);
         noNameEntered.transform.SetParent(nameSection.transform);
-        // The offset is taken from the section's world position but applied as a local position,
-        // so it is 20 units below that value.
-        noNameEntered.GetComponent<RectTransform>().localPosition = new Vector3(nameSection.transform.position.x, nameSection.transform.position.y - 20);
+        // The label sits 20 units below its section's origin.
+        noNameEntered.GetComponent<RectTransform>().localPosition = new Vector3(0, -20);
         noNameEntered.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
 
         noColourSelected = Instantiate(noColourSelected);
         noColourSelected.transform.SetParent(colourSection.transform);
-        noColourSelected.GetComponent<RectTransform>().localPosition = new Vector3(colourSection.transform.position.x+120, colourSection.transform.position.y - 35);
+        noColourSelected.GetComponent<RectTransform>().localPosition = new Vector3(120, -35);
         noColourSelected.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
         Debug.Log("Currently Selected Colour: " + pickedColour);
@@ -54,14 +53,13 @@ public class UITransition : MonoBehaviour {
                     Debug.Log("Started Host");
                     manager.GetComponent<NetworkDiscovery>().Initialize();
                     manager.GetComponent<NetworkDiscovery>().StartAsServer();
-                    // Discovery starts before the host, and the scene loads even when no manager
-                    // is found.
+                    // Discovery starts before the host; with no manager found the scene stays.
                     manager.GetComponent<NetworkManager>().StartHost();
+                    FadeScene.instance.loadScene(scenePath);
                 } else {
                     Debug.Log("Unable to find netManger");
                     StartCoroutine(errorDisplay(unableToStartHost));
                 }
-                FadeScene.instance.loadScene(scenePath);
 
             }
             if (!checkInfo() && scenePath != "Scenes/Home_UI") {
@@ -82,12 +80,12 @@ public class UITransition : MonoBehaviour {
                 FindGames locator = findGameObj.GetComponent<FindGames>();
                 LocalServer[] servers = locator.GetLocalServers();
                 // Without a server list selection, the first server discovered is joined; with
-                // none, the scene loads without connecting.
+                // none, the scene stays.
                 if (servers.Length > 0) {
                     net.networkAddress = servers[0].address;
                     net.StartClient();
+                    FadeScene.instance.loadScene(scenePath);
                 }
-                FadeScene.instance.loadScene(scenePath);
 
             }
 

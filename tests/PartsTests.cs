@@ -147,6 +147,13 @@ public class PartsTests : GameTest
         Assert.True(ui.noColourSelected.activeInHierarchy);
 
         Run("tap Red", "type NameField Sam");
+        GameObject manager = NetworkManager.singleton.gameObject;
+        manager.name = "Elsewhere";
+        ui.NextScene("Scenes/physics");
+        Engine.RunUntilIdle();
+        Assert.Equal("New_UI", SceneManager.GetActiveScene().name);
+        Assert.True(ui.unableToStartHost.activeInHierarchy);
+        manager.name = "NetworkManager";
         ui.NextScene("Scenes/physics");
         Engine.RunUntilIdle();
         Assert.Equal("physics", SceneManager.GetActiveScene().name);
@@ -159,7 +166,7 @@ public class PartsTests : GameTest
     public void UITransitionChecksAndJoinsFromJoinAndChangesPlainlyElsewhere()
     {
         Start();
-        Run("lan Ann's Game", "scene Scenes/Join_UI");
+        Run("scene Scenes/Join_UI");
         // The script looks for the server list here, though Join_UI holds none of its own.
         new GameObject("ClientNetworkDiscovery", typeof(FindGames));
         JoinGameController join = Get<JoinGameController>("JoinGameController");
@@ -170,6 +177,10 @@ public class PartsTests : GameTest
         Assert.True(ui.noColourSelected.activeInHierarchy);
 
         Run("tap Red", "type NameField Bo");
+        ui.NextScene("Scenes/physics");
+        Engine.RunUntilIdle();
+        Assert.Equal("Join_UI", SceneManager.GetActiveScene().name);
+        Run("lan Ann's Game", "wait 1");
         ui.NextScene("Scenes/physics");
         Engine.RunUntilIdle();
         Assert.Equal("physics", SceneManager.GetActiveScene().name);

@@ -70,6 +70,12 @@ public class PlayersTests : GameTest
         Assert.Contains("Score: text \"1\"", screen);
         Assert.Equal(1, Player.localPlayer.score);
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "Arrows:"));
+
+        Player.localPlayer.tag = "Untagged";
+        Run("player Bob");
+        screen = Screen();
+        Assert.Contains("Name: text \"Bob\"", screen);
+        Assert.DoesNotContain("Arrows:", screen);
         Assert.Empty(exceptions);
     }
 
@@ -114,6 +120,8 @@ public class PlayersTests : GameTest
     public void AHostConfirmsLeavingAndAPauseLeavesTheGame()
     {
         HostAndDraw(0);
+        Run("resume");
+        Assert.Equal("physics", SceneManager.GetActiveScene().name);
         Run("tap LeaveButton");
         Assert.Contains("HostLeaveNotification", Screen());
         Run("tap CancelLeave", "pause", "resume");

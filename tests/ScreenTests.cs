@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -6,6 +7,12 @@ using Xunit;
 
 public class ScreenTests : GameTest
 {
+    class Listener : NetworkDiscovery
+    {
+        public readonly List<string> heard = new List<string>();
+        public override void OnReceivedBroadcast(string fromAddress, string data) { heard.Add(data); }
+    }
+
     static Vector3 At(string name) { return Commands.Find(name).transform.position; }
 
     static string SceneName() { return SceneManager.GetActiveScene().name; }
@@ -68,6 +75,9 @@ public class ScreenTests : GameTest
         NetworkDiscovery discovery = Get<NetworkDiscovery>("NetworkManager");
         Assert.True(discovery.isServer);
         Assert.Equal("Sam's Game", discovery.broadcastData);
+        Listener listener = new GameObject("Listener").AddComponent<Listener>();
+        listener.StartAsClient();
+        Assert.Equal(new[] { "Sam's Game" }, listener.heard);
         Assert.Equal("Sam", Player.localPlayer.username);
         Assert.Equal(Scenes.Colours[0], Player.localPlayer.color);
         Assert.NotNull(Commands.Find("Deck"));

@@ -65,6 +65,24 @@ public class TableTests : GameTest
         Assert.Empty(exceptions);
     }
 
+    [Theory]
+    [InlineData(true, 52)]
+    [InlineData(false, 15)]
+    public void ASetupDealsOnceTheDeckHasSpawned(bool kingsCup, int dealt)
+    {
+        Host();
+        GameSetupController setups = Get<GameSetupController>("GameSetupController");
+        GameObject deck = Commands.Find("Deck");
+        deck.SetActive(false);
+        Object.Instantiate(kingsCup ? setups.kingsCup : setups.ridethebus);
+        Run("wait 1");
+        Assert.Empty(Cards());
+        deck.SetActive(true);
+        Run("wait 1");
+        Assert.Equal(dealt, Cards().Count);
+        Assert.Empty(exceptions);
+    }
+
     [Fact]
     public void DefaultSetupDealsNothingAndAEuchreDeckDrawsOutToTheEmptySpriteUntilACardReturns()
     {
@@ -204,6 +222,7 @@ public class TableTests : GameTest
         Assert.Equal(3, Player.localPlayer.handCount);
 
         Run("drag " + Code(hand[2]) + " 0 -4.2");
+        Assert.Equal("Hand", hand[2].oldSortingLayer);
         Assert.Equal(0, hand[2].sortingOrder);
         Assert.Equal(new Vector3(0, -4.2f, 0), At(hand[2]));
         Assert.Equal(-1, hand[0].sortingOrder);

@@ -105,13 +105,16 @@ namespace UnityEngine.Networking
         public bool isServer { get; private set; }
         public bool isClient { get; private set; }
 
-        public bool Initialize() { return true; }
+        [NonSerialized] string payload;
 
-        /// <summary>Advertises broadcastData from this device's address.</summary>
+        /// <summary>Takes up broadcastData as the payload that StartAsServer advertises.</summary>
+        public bool Initialize() { payload = broadcastData; return true; }
+
+        /// <summary>Advertises the payload from this device's address.</summary>
         public bool StartAsServer()
         {
             adverts.RemoveAll(a => a.source == this);
-            adverts.Add(new Advert { address = "localhost", data = broadcastData, source = this });
+            adverts.Add(new Advert { address = "localhost", data = payload, source = this });
             isServer = true;
             return true;
         }
