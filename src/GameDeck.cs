@@ -12,7 +12,7 @@ public class GameDeck : NetworkBehaviour, IDragHandler, IBeginDragHandler, IEndD
     public enum States { EMPTY, NOT_EMPTY };
     protected List<IDeckObserver> observers = new List<IDeckObserver>();
     public AudioClip deckAction;
-    public GameObject deckORATOR;
+    public GameObject deckDecorator;
 
     private Deck _deck;
     public Deck deck { private get { return _deck; } set { _deck = value; } }
@@ -224,12 +224,12 @@ public class GameDeck : NetworkBehaviour, IDragHandler, IBeginDragHandler, IEndD
         if (state == States.EMPTY)
         {
             this.GetComponent<SpriteRenderer>().sprite = emptySprite;
-            deckORATOR.SetActive(false);
+            deckDecorator.SetActive(false);
         }
         else if (state == States.NOT_EMPTY)
         {
             this.GetComponent<SpriteRenderer>().sprite = notEmptySprite;
-            deckORATOR.SetActive(true);
+            deckDecorator.SetActive(true);
         }
     }
 
