@@ -18,9 +18,9 @@ public class Player : NetworkBehaviour
 	override public void OnStartLocalPlayer()
 	{
 		tag = "LocalPlayer";
-		transform.GetChild(0).transform.gameObject.SetActive(true);
+		transform.GetChild(0).gameObject.SetActive(true);
 
-		localHand = transform.GetChild(0).transform.gameObject;
+		localHand = transform.GetChild(0).gameObject;
 		localPlayer = this;
 		GameSettings settings = NetworkManager.singleton.gameObject.GetComponent<GameSettings>();
 
@@ -64,14 +64,14 @@ public class Player : NetworkBehaviour
 			return;
 		}
 
-		GameObject var = GameObject.FindGameObjectWithTag("LocalPlayer");
-		NetworkIdentity playerId = var.GetComponent<NetworkIdentity>();
+		GameObject player = GameObject.FindGameObjectWithTag("LocalPlayer");
+		NetworkIdentity playerId = player.GetComponent<NetworkIdentity>();
 
 
 
 		NetworkInstanceId operateId = gObject.GetComponent<NetworkIdentity>().netId;
 
-		var.GetComponent<Player>().CmdClaimAuthority(operateId, playerId);
+		player.GetComponent<Player>().CmdClaimAuthority(operateId, playerId);
 	}
 
 
@@ -214,10 +214,10 @@ public class Player : NetworkBehaviour
 		GameObject.FindGameObjectWithTag ("LocalPlayer").GetComponent<Player> ().CmdSetCardGlow (objId, color);
 	}
 
-	public static void SetVisibility(GameObject glow, bool visibile) {
+	public static void SetVisibility(GameObject glow, bool visible) {
 		NetworkInstanceId objId = glow.GetComponent<NetworkIdentity> ().netId;
 
-		GameObject.FindGameObjectWithTag ("LocalPlayer").GetComponent<Player> ().CmdSetGlowVisibility (objId, visibile);
+		GameObject.FindGameObjectWithTag ("LocalPlayer").GetComponent<Player> ().CmdSetGlowVisibility (objId, visible);
 	}
 
 	[Command]
@@ -260,15 +260,12 @@ public class Player : NetworkBehaviour
 	}
 
 	[Command]
-	public void CmdUpdateLayer(NetworkInstanceId id, int layerName) {
+	public void CmdUpdateLayer(NetworkInstanceId id, int layer) {
 
 		GameObject gameObject = NetworkServer.FindLocalObject (id);
 		if (gameObject != null) {
-			Debug.Log ("Updated Layer in Player to " + layerName);
-			gameObject.GetComponent<GameCard> ()._layer = layerName;
-
-			NetworkIdentity gameId = gameObject.GetComponent<NetworkIdentity> ();
-			CardVisibility card = gameObject.GetComponent<CardVisibility> ();
+			Debug.Log ("Updated Layer in Player to " + layer);
+			gameObject.GetComponent<GameCard> ()._layer = layer;
 
 			gameObject.GetComponent<NetworkIdentity>().RebuildObservers(true);
 
@@ -348,8 +345,7 @@ public class Player : NetworkBehaviour
 	}
 
 	public static void UpdateHandCount(int count) {
-		Player pl = localPlayer;
-		pl.CmdUpdateHandCount (pl.GetComponent<NetworkIdentity> ().netId, count);
+		localPlayer.CmdUpdateHandCount (localPlayer.GetComponent<NetworkIdentity> ().netId, count);
 	}
 
 	[Command]
@@ -451,7 +447,6 @@ public class Player : NetworkBehaviour
 
 	[ClientRpc]
 	public void RpcPlaySound(SoundManager.SoundIds soundId) {
-		SoundManager sound = SoundManager.instance;
-		sound.PlaySound (soundId);
+		SoundManager.instance.PlaySound (soundId);
 	}
 }
