@@ -24,10 +24,10 @@ public class GameCardFactory : Object {
     }
 
     public GameObject GetCard(Card card) {
-        GameObject cd = Instantiate(cardPrefab);
-        GameCard script = cd.GetComponent<GameCard>();
+        GameObject cardObject = Instantiate(cardPrefab);
+        GameCard script = cardObject.GetComponent<GameCard>();
         script.card = card;
-        return cd;
+        return cardObject;
     }
 
     public GameObject GetCard(string type) {

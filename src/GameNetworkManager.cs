@@ -43,8 +43,8 @@ public class GameNetworkManager : NetworkManager, IConnectObservable
             NetworkIdentity cardNetworkIdentity = card.GetComponent<NetworkIdentity>();
             if (cardNetworkIdentity)
             {
-                NetworkConnection x = cardNetworkIdentity.clientAuthorityOwner;
-                if (x != null && x.Equals(conn))
+                NetworkConnection owner = cardNetworkIdentity.clientAuthorityOwner;
+                if (owner != null && owner.Equals(conn))
                 {
                     cardNetworkIdentity.RemoveClientAuthority(conn);
                     GameCard gameCard = card.GetComponent<GameCard>();
@@ -53,9 +53,9 @@ public class GameNetworkManager : NetworkManager, IConnectObservable
                         Vector3 currentPos = card.transform.position;
                         card.transform.position = new Vector3(currentPos.x, currentPos.y + offset, currentPos.z);
                         gameCard.sortingLayerName = "Field";
-                        GlowBehaviour y = card.GetComponent<GlowBehaviour>();
-                        if(y != null){
-                            y.visible = false;
+                        GlowBehaviour glow = card.GetComponent<GlowBehaviour>();
+                        if(glow != null){
+                            glow.visible = false;
                         }
                     }
                 }
@@ -71,8 +71,8 @@ public class GameNetworkManager : NetworkManager, IConnectObservable
             NetworkIdentity deckNetworkIdentity = deck.GetComponent<NetworkIdentity>();
             if (deckNetworkIdentity)
             {
-                NetworkConnection y = deckNetworkIdentity.clientAuthorityOwner;
-                if (y != null && y.Equals(conn))
+                NetworkConnection owner = deckNetworkIdentity.clientAuthorityOwner;
+                if (owner != null && owner.Equals(conn))
                 {
                     deckNetworkIdentity.RemoveClientAuthority(conn);
                 }
