@@ -27,7 +27,7 @@ public class Hand : MonoBehaviour {
 	void Start () {
         currHand = new List<Item>();
         baseHandPos = new Vector3(0, -4.2f, 0);
-        baseHandRot = Quaternion.Euler(0, 0, 0);
+        baseHandRot = Quaternion.identity;
 	}
 	
     /// <summary>
@@ -102,11 +102,11 @@ public class Hand : MonoBehaviour {
         setSortOrderLayerName(nextOrder, "Hand", card);
         //snap card machine's remote rep to hand
         SnapToHand(card);
-        GameCard temp = card.GetComponent<GameCard>();
+        GameCard gameCard = card.GetComponent<GameCard>();
         // A card entering the hand is turned face up if it is hidden.
-        if (temp != null && !temp.shown)
+        if (gameCard != null && !gameCard.shown)
         {
-            card.GetComponent<GameCard>().FlipCard();
+            gameCard.FlipCard();
         }
     }
     private void swapObjTransform(Item obj1, Item obj2)
@@ -115,8 +115,8 @@ public class Hand : MonoBehaviour {
         int order2 = obj2.order;
         // Slots that are the same in magnitude give -1 and are skipped; this includes a card
         // against itself and mirrored slots such as 2 and -2.
-        int test = Mathf.Abs(Mathf.Abs(order1) - Mathf.Abs(order2)) - 1;
-        if (test < 0) return;
+        int slotGap = Mathf.Abs(Mathf.Abs(order1) - Mathf.Abs(order2)) - 1;
+        if (slotGap < 0) return;
 
         obj1.item.GetComponent<GameCard>().sortingOrder = order2;
         obj1.order = order2;
@@ -198,9 +198,9 @@ public class Hand : MonoBehaviour {
     {
         if (obj.tag.Equals("Card"))
         {
-            GameCard sprite = obj.GetComponent<GameCard>();
-            sprite.sortingOrder = sortOrder;
-            sprite.sortingLayerName = layerName;
+            GameCard gameCard = obj.GetComponent<GameCard>();
+            gameCard.sortingOrder = sortOrder;
+            gameCard.sortingLayerName = layerName;
         }
         else
         {
@@ -228,18 +228,18 @@ public class Hand : MonoBehaviour {
 
     private Quaternion RotationOfLayer(int layer) 
     {
-        Quaternion retVec;
+        Quaternion retRot;
         if (layer == 0)
         {
-            retVec = baseHandRot;
+            retRot = baseHandRot;
         }
         else
         {
             // Tilts 2 degrees per slot, so the left side leans one way and the right side the
             // other, giving a fan.
-            retVec = Quaternion.Euler(0,0,baseHandRot.eulerAngles.z-2*layer);
+            retRot = Quaternion.Euler(0,0,baseHandRot.eulerAngles.z-2*layer);
         }
-        return retVec;
+        return retRot;
     }
 
     public List<GameObject> Items()
