@@ -34,7 +34,7 @@ public class FindGames : NetworkDiscovery {
 	void Start () {
         // Initialize has to run before StartAsClient, because NetworkDiscovery needs its broadcast
         // setup to listen.
-        bool test = Initialize();
+        Initialize();
         StartAsClient();
         StartCoroutine("UpdateList");
 	}
@@ -51,8 +51,7 @@ public class FindGames : NetworkDiscovery {
     }
 
     public override void OnReceivedBroadcast(string address, string data) {
-        LocalServer tempLS = new LocalServer(address, data, DateTime.Now);
-        Add(tempLS);
+        Add(new LocalServer(address, data, DateTime.Now));
     }
 
     private void RemoveOldServers() {

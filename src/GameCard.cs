@@ -199,10 +199,7 @@ public class GameCard : NetworkBehaviour, IBeginDragHandler, IEndDragHandler, IP
     }
 
     IEnumerator WaitForHandBehaviour() {
-        yield return new WaitUntil(() =>
-        { bool condition = true;
-            return (GetComponent<HandBehaviour>().handBehaviourCompleted == condition);
-        });
+        yield return new WaitUntil(() => GetComponent<HandBehaviour>().handBehaviourCompleted);
         Debug.LogWarning("Finished Waiting for HandBehaviour to complete its pointerUp");
         GetComponent<HandBehaviour>().handBehaviourCompleted = false;
         iveTakenThis = false;

@@ -82,7 +82,7 @@ public class GameController : MonoBehaviour {
         // view; CloseOverlay reverses this with a top-left anchor and an 88 unit offset.
         rt.anchorMin = new Vector2(1, 1);
         rt.anchorMax = new Vector2(1, 1);
-        rt.localPosition = new Vector3(0, 0, 0);
+        rt.localPosition = Vector3.zero;
 
         backDrop.SetActive(true);
         backDrop2.SetActive(true);
@@ -117,7 +117,6 @@ public class GameController : MonoBehaviour {
         // The flag is flipped first, and ShowOverlay or CloseOverlay then sets it again to the
         // same value.
         showOverlay = !showOverlay;
-        RectTransform rt = menu.GetComponent<RectTransform>();
 
         if (showOverlay) {
             ShowOverlay();

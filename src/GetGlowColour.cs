@@ -15,8 +15,7 @@ public class GetGlowColour : MonoBehaviour
     {
         colourList.ForEach((Button tempButton) =>
         {
-            Button btn = tempButton.GetComponent<Button>();
-            btn.onClick.AddListener(() => { TaskOnClick(btn); });
+            tempButton.onClick.AddListener(() => { TaskOnClick(tempButton); });
         });
 
         if(PlayerPrefs.GetString("playerColor") == string.Empty)

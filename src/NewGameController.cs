@@ -29,8 +29,6 @@ public class NewGameController : MonoBehaviour {
         pickedColour = pickColourScript.GetComponent<GetGlowColour>().selectedColour;
 
         if (checkInfo() && scenePath == "Scenes/physics" && pickedColour != new Color(0,0,0,0)) {
-            GameObject[] rootSceneObjects = SceneManager.GetActiveScene().GetRootGameObjects();
-
             netManager = NetworkManager.singleton;
             
             if (netManager == null) {
@@ -49,7 +47,7 @@ public class NewGameController : MonoBehaviour {
 
             // Initialize takes up the broadcast payload, so the server name is set before it.
             discovery.broadcastData = settings.serverName;
-            discovery.GetComponent<NetworkDiscovery>().Initialize();
+            discovery.Initialize();
             // Discovery hands found servers to the NetworkManager.
             discovery.useNetworkManager = true;
             discovery.StartAsServer();
@@ -91,7 +89,7 @@ public class NewGameController : MonoBehaviour {
         yield return new WaitUntil(() => !FadeScene.instance.fadeOut);
         // StartHost returns null when hosting fails; the game is then no longer advertised and the
         // screen fades back in so the player can try again.
-        NetworkClient client = netManager.GetComponent<NetworkManager>().StartHost();
+        NetworkClient client = netManager.StartHost();
         if (client == null) {
             discovery.StopBroadcast();
             yield return FadeScene.instance.FadeIn();

@@ -18,7 +18,7 @@ public class PlayerTagUI : MonoBehaviour {
         this.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 0);
         // The scale is reset to one, since a tag reparented into the layout may otherwise keep a
         // different scale.
-        this.transform.localScale = new Vector3(1, 1, 1);
+        this.transform.localScale = Vector3.one;
 	}
 
     /// <summary>

@@ -93,12 +93,11 @@ public class ServerDisplay : MonoBehaviour {
 		// The waiting text is hidden once any server has been found.
 		lookingForGamesText.SetActive(false);
 		//instantiate prefab
-		Button tempButton = serverDisplayButton;
-		tempButton = Instantiate(tempButton) as Button;
+		Button tempButton = Instantiate(serverDisplayButton);
 		//make sure button name is the same as the name of the server it corrosponds to
 		tempButton.name = serverName;
 		tempButton.transform.parent = verticalLayoutForButtons.transform;
-		tempButton.transform.localScale = new Vector3(1, 1, 1);
+		tempButton.transform.localScale = Vector3.one;
 		tempButton.GetComponentInChildren<Text>().text = serverName;
 
 		tempButton.onClick.AddListener( () => {

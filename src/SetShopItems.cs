@@ -3,8 +3,7 @@ using UnityEngine;
 public class SetShopItems : MonoBehaviour {
 	public void SetCardBack()
 	{
-		GameObject parent = transform.parent.gameObject;
-		string cardBackName = parent.transform.parent.gameObject.name;
+		string cardBackName = transform.parent.parent.gameObject.name;
 		PlayerPrefs.SetString("cardback", cardBackName);
 	}
 }

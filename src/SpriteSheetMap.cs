@@ -57,10 +57,8 @@ public class SpriteSheetMap : UnityEngine.Object
         int index = map(suit, faceValue);
         if (loadedSprites[index] == null)
         {
-            Sprite createdSprite;
             Vector2 cords = CoordinateMap(index);
-            createdSprite = Sprite.Create(sheet, new Rect(cords.x, cords.y, width, height), new Vector2(0.5f, 0.5f));
-            loadedSprites[index] = createdSprite;
+            loadedSprites[index] = Sprite.Create(sheet, new Rect(cords.x, cords.y, width, height), new Vector2(0.5f, 0.5f));
         }
 
         return loadedSprites[index];

@@ -27,12 +27,12 @@ public class UITransition : MonoBehaviour {
         noNameEntered.transform.SetParent(nameSection.transform);
         // The label sits 20 units below its section's origin.
         noNameEntered.GetComponent<RectTransform>().localPosition = new Vector3(0, -20);
-        noNameEntered.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
+        noNameEntered.GetComponent<RectTransform>().localScale = Vector3.one;
 
         noColourSelected = Instantiate(noColourSelected);
         noColourSelected.transform.SetParent(colourSection.transform);
         noColourSelected.GetComponent<RectTransform>().localPosition = new Vector3(120, -35);
-        noColourSelected.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+        noColourSelected.GetComponent<RectTransform>().localScale = Vector3.one;
 
         Debug.Log("Currently Selected Colour: " + pickedColour);
 
@@ -47,7 +47,6 @@ public class UITransition : MonoBehaviour {
             pickedColour = pickColourScript.GetComponent<GetGlowColour>().selectedColour;
 
             if (checkInfo() && scenePath == "Scenes/physics" && pickedColour != new Color(0, 0, 0, 0)) {
-                GameObject[] rootSceneObjects = SceneManager.GetActiveScene().GetRootGameObjects();
                 GameObject manager = GameObject.Find("NetworkManager");
                 if (manager != null) {
                     Debug.Log("Started Host");
