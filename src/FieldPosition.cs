@@ -13,14 +13,14 @@ public class FieldPosition : NetworkBehaviour {
 	public float offset
 	{
 		get {
-			int returnValue = _position;
+			int savedPosition = _position;
 			NextPosition();
 
 			float x = 2.3f;
 			float y = x + (_position * 1.5f);
 			// Restores the slot, so reading offset never advances it. Slot 3 gives 2.3; slot 0
 			// gives 3.8.
-			_position = returnValue;
+			_position = savedPosition;
 			IncrementFieldPosition();
 			return y;
 		}

@@ -14,7 +14,7 @@ public class NotificationUI : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		StartCoroutine(WaitForSeconds());
+		StartCoroutine(ShowAfterDelay());
 	}
 
 	void CloseThis()
@@ -28,7 +28,7 @@ public class NotificationUI : MonoBehaviour
 		PopUp.SetActive(true);
 	}
 
-	IEnumerator WaitForSeconds()
+	IEnumerator ShowAfterDelay()
 	{
 		// Notification appears six seconds after start.
 		yield return new WaitForSeconds(6);

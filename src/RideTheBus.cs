@@ -21,7 +21,7 @@ public class RideTheBus : MonoBehaviour, IDeckObserver
     {
         iterator = 0;
         numberOfCardsInDeck = 52;
-        initializeSolitaireBoard();
+        initializePyramid();
         StartCoroutine("WaitForDeckSpawn");
     }
 
@@ -32,7 +32,7 @@ public class RideTheBus : MonoBehaviour, IDeckObserver
     }
 
 
-    private void initializeSolitaireBoard()
+    private void initializePyramid()
     {
         positions = new Vector3[15];
         positions[0] = new Vector3(-2f, -2.5f, 0);
