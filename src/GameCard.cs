@@ -122,7 +122,6 @@ public class GameCard : NetworkBehaviour, IBeginDragHandler, IEndDragHandler, IP
 
 	// Use this for initialization
 	void Start () {
-        GameObject localPlayer = GameObject.FindGameObjectWithTag("LocalPlayer");
         if (map == null) {
             // The sheet map is static, so it loads once and every card shares it. Cells are
             // 100x136 with 13 per row.

@@ -25,8 +25,7 @@ public class SelectGameController : MonoBehaviour {
 
         GameObject manager = GameObject.Find("NetworkManager");
         GameSettings settings = manager.GetComponent<GameSettings>();
-        LocalServer[] servers = locator.GetLocalServers();
-        
+
         // The address comes from the static value set by ServerDisplay; an empty value means no
         // server was picked.
         settings.address = ServerDisplay.serverAddress;
